@@ -150,13 +150,12 @@ namespace ZENLEREX.Win.Reporting.Export
 						dtReportTemplate = ReportTemplate.Tables["ReportTemplate"];
 						dtSections       = ReportTemplate.Tables["Sections"];
 						dtElementList    = ReportTemplate.Tables["ElementList"];
-						// Adds a per-element PaintCol cursor to ElementList, starting at 0. The
-						// setter only runs when a different DataSet is assigned, but assigning a
-						// template whose ElementList already has PaintCol would throw a
-						// duplicate-column error.
+						// Adds a per-element PaintCol cursor to ElementList, starting at 0, unless a
+						// template printed before already has it.
 						DataColumn dc = new DataColumn("PaintCol");
 						dc.DefaultValue = 0;
-						dtElementList.Columns.Add(dc);
+						if (!dtElementList.Columns.Contains("PaintCol"))
+							dtElementList.Columns.Add(dc);
 						if (ReportTemplate.Tables.Contains("GridColumnElement"))
 							dtGridColumnElement = ReportTemplate.Tables["GridColumnElement"];
 					}
@@ -473,6 +472,8 @@ namespace ZENLEREX.Win.Reporting.Export
 			bEndPage = false;
 			bReportPageFooterPagination = false;
 			iDetailsCurrentPrintRow = 0;
+			iGroupIndex = 0;
+			bCreatePrintDataSource = true;
 			if (this.DefaultPageSettings.PrinterSettings.PrintRange == PrintRange.SomePages)
 			{
 				iPageNumber = this.DefaultPageSettings.PrinterSettings.FromPage;
@@ -492,7 +493,7 @@ namespace ZENLEREX.Win.Reporting.Export
 				if (iElementType == (int)ReportElementType.Gird ||
 					iElementType == (int)ReportElementType.Cell)
 				{
-					if (iElementType == (int)ReportElementType.Cell)
+					if (iElementType == (int)ReportElementType.Gird)
 					{
 						if (dtGridColumnElement == null)
 							continue;

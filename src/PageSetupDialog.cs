@@ -450,9 +450,9 @@ namespace ZENLEREX.Win.Reporting.Export
 					}
 					if(ReportCode!=string.Empty)
 					{
-						// FindString matches by prefix, so the first code starting with ReportCode
-						// is selected.
-						int iReport=cReportTemplate.FindString(ReportCode);
+						// FindStringExact selects the code equal to ReportCode, not one that only
+						// starts with it.
+						int iReport=cReportTemplate.FindStringExact(ReportCode);
 						if(iReport!=-1)
 						{
 							cReportTemplate.SelectedIndex=iReport;
