@@ -353,7 +353,7 @@ namespace ZENLEREX.Win.Reporting.Export
 					margins.Right = iMarginRight;
 
 					// 设置默认打印页对象 //
-					System.Drawing.Printing.PageSettings pgs = new PageSettings();
+					System.Drawing.Printing.PageSettings pgs = new PageSettings(this.PrinterSettings);
 					pgs.Landscape = bLandscape;
 					pgs.PaperSize = ps;
 					pgs.Margins = margins;
