@@ -85,7 +85,7 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 			ExportPrinterDocument epd = Document(TestHelper.Template("SALES_GROUP"));
 			PreviewPrintController ppc = new PreviewPrintController();
 			epd.PrintController = ppc;
-			epd.Print();
+			Assert.Empty(TestHelper.Answer(delegate { epd.Print(); }, null));
 			Assert.Equal(3, ppc.GetPreviewPageInfo().Length);
 
 			epd.PrintController = new StandardPrintController();

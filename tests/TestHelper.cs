@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ZENLEREX.Win.Common;
@@ -30,7 +31,7 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 			tAnswer.Interval = 100;
 			tAnswer.Tick += delegate
 			{
-				foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 				{
 					if (f.GetType().Name == "MessageBoxForm")
 					{
@@ -60,12 +61,6 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 				tAnswer.Dispose();
 			}
 			return lMessages;
-		}
-
-		private static IEnumerable<Form> Cast(this FormCollection fc)
-		{
-			foreach (Form f in fc)
-				yield return f;
 		}
 
 		/// <summary>
@@ -120,7 +115,7 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 			string sFile = Path.GetTempFileName();
 			epd.PrinterSettings.PrintToFile = true;
 			epd.PrinterSettings.PrintFileName = sFile + ".ps";
-			epd.Print();
+			Assert.Empty(Answer(delegate { epd.Print(); }, null));
 			Process.Start("ps2pdf", sFile + ".ps " + sFile + ".pdf").WaitForExit();
 			Process.Start("pdftotext", "-layout " + sFile + ".pdf " + sFile + ".txt").WaitForExit();
 			string sText = File.ReadAllText(sFile + ".txt");
