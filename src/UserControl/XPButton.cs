@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Text;
 using System.Windows.Forms;
 
 namespace ZENLEREX.Win.UserControl
@@ -86,6 +88,29 @@ namespace ZENLEREX.Win.UserControl
 		{
 			get { return _StateUpdate; }
 			set { _StateUpdate = value; }
+		}
+		#endregion
+
+		#region 绘制
+		/// <summary>
+		/// 绘制矩形按钮：边框与居中的文本，文本高于按钮时也不裁掉
+		/// </summary>
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			ButtonState bsState = ButtonState.Normal;
+			if (!Enabled)
+				bsState = ButtonState.Inactive;
+			else if (Capture && ClientRectangle.Contains(PointToClient(MousePosition)))
+				bsState = ButtonState.Pushed;
+			ControlPaint.DrawButton(e.Graphics, ClientRectangle, bsState);
+
+			StringFormat sf = new StringFormat();
+			sf.Alignment = StringAlignment.Center;
+			sf.LineAlignment = StringAlignment.Center;
+			sf.HotkeyPrefix = HotkeyPrefix.Show;
+			sf.FormatFlags = StringFormatFlags.NoClip | StringFormatFlags.NoWrap;
+			using (SolidBrush sbText = new SolidBrush(Enabled ? ForeColor : SystemColors.GrayText))
+				e.Graphics.DrawString(Text, Font, sbText, ClientRectangle, sf);
 		}
 		#endregion
 	}
