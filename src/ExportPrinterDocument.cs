@@ -347,9 +347,9 @@ namespace ZENLEREX.Win.Reporting.Export
 
 					// 设置页面的边距
 					System.Drawing.Printing.Margins margins = new Margins();
-					margins.Top = iMarginLeft;
+					margins.Top = iMarginTop;
 					margins.Bottom = iMarginBottom;
-					margins.Left = iMarginTop;
+					margins.Left = iMarginLeft;
 					margins.Right = iMarginRight;
 
 					// 设置默认打印页对象 //
@@ -467,6 +467,7 @@ namespace ZENLEREX.Win.Reporting.Export
 		/// </summary>
 		protected override void OnBeginPrint(PrintEventArgs e)
 		{
+			base.OnBeginPrint(e);
 			iPageNumber = 1;
 			iHorizontalPageNumber = 0;
 			bEndPage = false;
@@ -705,10 +706,10 @@ namespace ZENLEREX.Win.Reporting.Export
 				//---- 分组功能 end ----//
 
 				// 移动单元格的Y位置
-				iMoveLocationY = iMarginsLeft;
+				iMoveLocationY = iMarginsTop;
 
 				// 打印页面
-				PaintPage(e.Graphics, iMarginsTop);
+				PaintPage(e.Graphics, iMarginsLeft);
 
 				// End of the report, or of the current group. Another group starts on a new page
 				// with reset paging state, unless the page range ends here.
@@ -805,9 +806,9 @@ namespace ZENLEREX.Win.Reporting.Export
 
 			// 打印装订线
 			if(iBindLineType == (int)BindLineType.Longitudina)
-				PaintBindLine(G, iBindLineType, iMoveLocationX, iPaperSizeWidth);
+				PaintBindLine(G, iBindLineType, iMoveLocationY, iPaperSizeWidth);
 			else if(iBindLineType == (int)BindLineType.transverse)
-				PaintBindLine(G, iBindLineType, iMoveLocationY, iPaperSizeHeight);
+				PaintBindLine(G, iBindLineType, iMoveLocationX, iPaperSizeHeight);
 			
 			// 打印报表页眉
 			if(iPageNumber == 1 && iReportPageHeaderHeight > 0)
@@ -1481,11 +1482,11 @@ namespace ZENLEREX.Win.Reporting.Export
 		public void GetAllPageNumber()
 		{
 			// 移动单元格的Y位置
-			int iMoveLocationY = iMarginsLeft;
+			int iMoveLocationY = iMarginsTop;
 			
 			AllPageNumber = 0;
 			
-			DataTable dtData = DataSource.Tables[DetailsDataSource];
+			DataTable dtData = DataSource == null ? null : DataSource.Tables[DetailsDataSource];
 			if(dtData == null)
 			{
 				AllPageNumber = 1;
@@ -1521,7 +1522,7 @@ namespace ZENLEREX.Win.Reporting.Export
 					(i + 1) % iDetailsFixedRows == 0)
 				{
 					bPaging = true;
-					iMoveLocationY = iMarginsLeft;
+					iMoveLocationY = iMarginsTop;
 					bPrintZone = true;
 
 					// 加页数
@@ -1533,7 +1534,7 @@ namespace ZENLEREX.Win.Reporting.Export
 					// first row of the new page, which then also pays again for header and footer
 					// heights.
 					--i;
-					iMoveLocationY = iMarginsLeft;
+					iMoveLocationY = iMarginsTop;
 					bPrintZone = true;
 
 					// 加页数
@@ -1569,11 +1570,11 @@ namespace ZENLEREX.Win.Reporting.Export
 		public int GetRow()
 		{
 			// 移动单元格的Y位置
-			int iMoveLocationY = iMarginsLeft;
+			int iMoveLocationY = iMarginsTop;
 			
 			int iPageNumber = 0;
 			
-			DataTable dtData = DataSource.Tables[DetailsDataSource];
+			DataTable dtData = DataSource == null ? null : DataSource.Tables[DetailsDataSource];
 			if(dtData == null)
 				return 0;
 			int iData = dtData.Rows.Count;
@@ -1607,7 +1608,7 @@ namespace ZENLEREX.Win.Reporting.Export
 					(i + 1) % this.iDetailsFixedRows == 0)
 				{
 					bPaging = true;
-					iMoveLocationY = iMarginsLeft;
+					iMoveLocationY = iMarginsTop;
 					bPrintZone = true;
 
 					// 加页数
@@ -1618,7 +1619,7 @@ namespace ZENLEREX.Win.Reporting.Export
 				if (bPaging == false && (iMoveLocationY > this.iPaperSizeHeight - iMarginsBottom))
 				{
 					--i;
-					iMoveLocationY = iMarginsLeft;
+					iMoveLocationY = iMarginsTop;
 					bPrintZone = true;
 
 					// 加页数

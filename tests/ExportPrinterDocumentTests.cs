@@ -117,6 +117,20 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 		}
 
 		[Fact]
+		public void TemplateMarginsReachThePageSettingsAndTheTopMarginPlacesTheRows()
+		{
+			DataSet dsTemplate = TestHelper.Template("SALES_LIST");
+			dsTemplate.Tables["ReportTemplate"].Rows[0]["MarginTop"] = "300";
+			ExportPrinterDocument epd = Document(dsTemplate);
+
+			Assert.Equal(50, epd.DefaultPageSettings.Margins.Left);
+			Assert.Equal(300, epd.DefaultPageSettings.Margins.Top);
+			string[] sPages = TestHelper.Strip(TestHelper.PrintPages(epd));
+			Assert.Equal(epd.AllPageNumber, sPages.Length);
+			Assert.DoesNotContain("SO033", sPages[0]);
+		}
+
+		[Fact]
 		public void SomePagesStartsAtTheFirstRowOfFromPage()
 		{
 			ExportPrinterDocument epd = Document(TestHelper.Template("SALES_LIST"));
