@@ -663,6 +663,13 @@ namespace ZENLEREX.Win.Reporting.Export
 			DSReport.ReadXml(ms);
 			#region 数据准备
 			DataTable dtReportTemplate=DSReport.Tables["ReportTemplate"];
+			// 模板中没有设置表时，按下面写入的列建立
+			if(dtReportTemplate==null)
+			{
+				dtReportTemplate=DSReport.Tables.Add("ReportTemplate");
+				foreach(string sColumn in new string[]{"DetailsFillType","DetailsFixedRows","BindLine","Overprint","DetailsTemplateCurrentlyGrid","MarginTop","MarginBottom","MarginLeft","MarginRight","Landscape","PaperName","PaperHeight","PaperWidth"})
+					dtReportTemplate.Columns.Add(sColumn);
+			}
 			DataRow drPageHead;
 			// With no settings row yet, a new one is filled and added at the end.
 			if(dtReportTemplate.Rows.Count==0)
@@ -694,8 +701,9 @@ namespace ZENLEREX.Win.Reporting.Export
 			dr["Overprint"]=bOverprint;
 			dr["DetailsTemplateCurrentlyGrid"]=bDetailsTemplateCurrentlyGrid;
 
-			// _PageSettings must be set, which needs a loaded template with a ReportTemplate
-			// table.
+			// 载入的模板没有页面设置时，用默认打印机的页面设置
+			if(_PageSettings==null)
+				_PageSettings=new PageSettings();
 			dr["MarginTop"]=_PageSettings.Margins.Top;
 			dr["MarginBottom"]=_PageSettings.Margins.Bottom;
 			dr["MarginLeft"]=_PageSettings.Margins.Left;
@@ -709,28 +717,28 @@ namespace ZENLEREX.Win.Reporting.Export
 
 			ms=new MemoryStream();
 			DSReport.WriteXml(ms,XmlWriteMode.WriteSchema);
-			byte[] b=ms.GetBuffer();
+			byte[] b=ms.ToArray();
 			ReportTemplate.Rows[0]["ReportFile"]=Convert.ToBase64String(b);	
 			#endregion
 		}
 		private void SetupButton_Click(object sender, System.EventArgs e)
 		{
+			Margins mar=new Margins();
 			try
 			{
-				// _PageSettings is only created by SetupData, so the button does nothing until a
-				// template with a ReportTemplate table has been loaded.
+				// _PageSettings is created by SetupData, or by SetupReport on Ok or Save, so the
+				// button does nothing until a template with settings has been loaded.
 				if(_PageSettings==null)
 					return;
 				//出现问题（尺寸单位不一致）
-				Margins mar=new Margins();
 				mar.Top=_PageSettings.Margins.Top;
 				mar.Bottom=_PageSettings.Margins.Bottom;
 				mar.Left=_PageSettings.Margins.Left;
 				mar.Right=_PageSettings.Margins.Right;
 
 				// Each margin is scaled by 2.54 and rounded before the dialog opens, for example
-				// Top 100 becomes 254. The copy in mar keeps the unscaled values for the check
-				// after the dialog closes.
+				// Top 100 becomes 254. The copy in mar keeps the unscaled values, which come back
+				// when the dialog is not closed with OK or fails.
 				_PageSettings.Margins.Top=Convert.ToInt32(_PageSettings.Margins.Top*2.54f);
 				_PageSettings.Margins.Bottom=Convert.ToInt32(_PageSettings.Margins.Bottom*2.54f);
 				_PageSettings.Margins.Left=Convert.ToInt32(_PageSettings.Margins.Left*2.54f);
@@ -739,9 +747,8 @@ namespace ZENLEREX.Win.Reporting.Export
 
 				System.Windows.Forms.PageSetupDialog pg=new System.Windows.Forms.PageSetupDialog();
 				pg.PageSettings=_PageSettings;
-				pg.ShowDialog();
 				//对话框出错时会保持上次设置
-				if(_PageSettings.Margins.Top==Convert.ToInt32(mar.Top*2.54f))
+				if(pg.ShowDialog()!=DialogResult.OK)
 				{
 
 					pg.PageSettings.Margins=mar;
@@ -749,6 +756,7 @@ namespace ZENLEREX.Win.Reporting.Export
 			}
 			catch(Exception ex)
 			{
+				_PageSettings.Margins=mar;
 				MessageWindow.Show(ex.Message,StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error );
 			}
 		}

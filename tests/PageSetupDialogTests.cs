@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ZENLEREX.Win.Common;
@@ -33,6 +34,22 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 			return TestHelper.DecodeTemplate(dtReport.Rows[0]).Tables["ReportTemplate"].Rows[0];
 		}
 
+		/// <summary>
+		/// 调用方交入的报表行（首行为SALES_LIST），其模板经aEdit修改
+		/// </summary>
+		private static DataTable Caller(Action<DataSet> aEdit)
+		{
+			DataSet dsStore = new DataSet();
+			dsStore.ReadXml(TestHelper.CopyStore());
+			DataTable dtCaller = dsStore.Tables["System_Report"];
+			DataSet dsTemplate = TestHelper.DecodeTemplate(dtCaller.Rows[0]);
+			aEdit(dsTemplate);
+			MemoryStream ms = new MemoryStream();
+			dsTemplate.WriteXml(ms, XmlWriteMode.WriteSchema);
+			dtCaller.Rows[0]["ReportFile"] = Convert.ToBase64String(ms.ToArray());
+			return dtCaller;
+		}
+
 		[Fact]
 		public void OkHandsBackTheChosenTemplateWithFixedRowsAndTopBindLine()
 		{
@@ -53,6 +70,7 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 			Assert.Equal("2", dr["DetailsFillType"].ToString());
 			Assert.Equal("5", dr["DetailsFixedRows"].ToString());
 			Assert.Equal("1", dr["BindLine"].ToString());
+			Assert.NotEqual(0, Convert.FromBase64String(psd.ReportTemplate.Rows[0]["ReportFile"].ToString()).Last());
 
 			// 交回的模板按每页5行打印
 			ExportPrinterDocument epd = new ExportPrinterDocument();
@@ -91,6 +109,51 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 			Assert.Equal("50", dr["MarginLeft"].ToString());
 			Assert.Equal("A4", dr["PaperName"].ToString());
 			Assert.Empty(lMessages);
+		}
+
+		[Fact]
+		public void OkWritesSettingsIntoATemplateWithAnEmptyOrNoSettingsTable()
+		{
+			foreach (Action<DataSet> aEdit in new Action<DataSet>[] { ds => ds.Tables["ReportTemplate"].Rows.Clear(), ds => ds.Tables.Remove("ReportTemplate") })
+			{
+				List<string> lMessages = new List<string>();
+				PageSetupDialog psd = Open("SALES_LIST", Caller(aEdit), lMessages);
+				Find<RadioButton>(psd, "rDetailsFillTypeFixedRow").Checked = true;
+				Find<NumericUpDown>(psd, "nDetailsFixedRow").Value = 3;
+				Find<Button>(psd, "OkButton").PerformClick();
+
+				Assert.Empty(lMessages);
+				DataRow dr = Settings(psd.ReportTemplate);
+				Assert.Equal("2", dr["DetailsFillType"].ToString());
+				Assert.Equal("3", dr["DetailsFixedRows"].ToString());
+				Assert.NotEqual(string.Empty, dr["PaperName"].ToString());
+			}
+		}
+
+		[Fact]
+		public void PaperSetupKeepsALeftMarginEditedWhileTheTopStaysTheSame()
+		{
+			// 上边距62放大2.54倍为157，页面设置对话框（毫米）原样交回157
+			List<string> lMessages = new List<string>();
+			PageSetupDialog psd = Open("SALES_LIST", Caller(ds => ds.Tables["ReportTemplate"].Rows[0]["MarginTop"] = "62"), lMessages);
+			Timer tAnswer = new Timer();
+			tAnswer.Interval = 100;
+			tAnswer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+					if (f.Text == "Page Setup")
+					{
+						Find<Control>(f, "textbox_left").Text = "10";
+						Find<Button>(f, "button_ok").PerformClick();
+					}
+			};
+			tAnswer.Start();
+			Find<Button>(psd, "SetupButton").PerformClick();
+			tAnswer.Stop();
+			Find<Button>(psd, "OkButton").PerformClick();
+
+			Assert.Empty(lMessages);
+			Assert.Equal("39", Settings(psd.ReportTemplate)["MarginLeft"].ToString());
 		}
 
 		[Fact]
