@@ -127,12 +127,12 @@ namespace ZENLEREX.Win.Reporting.Export
                             // by a separator, so no line begins or ends with one; EXCEL always
                             // uses a tab and ignores Separator.
                             if (objDataColumn.Ordinal == 0)
-                                sValue = objDataRow[objDataColumn].ToString();
+                                sValue = QuoteValue(objDataRow[objDataColumn].ToString());
                             else
                                 if (this.ExpprtType == ExpprtFileType.EXCEL)
-                                    sValue = sValue + "\t" + objDataRow[objDataColumn].ToString();
+                                    sValue = sValue + "\t" + QuoteValue(objDataRow[objDataColumn].ToString());
                                 else
-                                    sValue = sValue + this.Separator + objDataRow[objDataColumn].ToString();
+                                    sValue = sValue + this.Separator + QuoteValue(objDataRow[objDataColumn].ToString());
                         }
                         // Each row ends with CRLF, including the last, and the whole text is held
                         // in memory before writing.
@@ -141,8 +141,14 @@ namespace ZENLEREX.Win.Reporting.Export
                     // The writer replaces any existing file and uses the system's default code
                     // page, so text outside that code page can be lost.
                     StreamWriter oWrite = new StreamWriter(filename, false, Encoding.Default);
-                    oWrite.Write(sLine);
-                    oWrite.Close();
+                    try
+                    {
+                        oWrite.Write(sLine);
+                    }
+                    finally
+                    {
+                        oWrite.Close();
+                    }
                 }
             }
             catch (Exception ex)
@@ -151,6 +157,17 @@ namespace ZENLEREX.Win.Reporting.Export
                 // never passed to the caller.
                 MessageBox.Show(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// 值中含分隔符、引号或换行时加上引号，值中的引号写两次
+        /// </summary>
+        private string QuoteValue(string sValue)
+        {
+            string sSeparator = this.ExpprtType == ExpprtFileType.EXCEL ? "\t" : this.Separator;
+            if ((sSeparator == string.Empty || !sValue.Contains(sSeparator)) && sValue.IndexOfAny(new char[] { '"', '\r', '\n' }) < 0)
+                return sValue;
+            return "\"" + sValue.Replace("\"", "\"\"") + "\"";
         }
     }
 }

@@ -43,6 +43,20 @@ namespace ZENLEREX.Win.Reporting.Export.Tests
 		}
 
 		[Fact]
+		public void ValuesHoldingTheSeparatorAQuoteOrALineBreakAreQuoted()
+		{
+			DataSet dsData = new DataSet();
+			DataTable dtNotes = dsData.Tables.Add("Notes");
+			dtNotes.Columns.Add("Code");
+			dtNotes.Columns.Add("Text");
+			dtNotes.Rows.Add("A;1", "说\"明\"\r\n第二行");
+			dtNotes.Rows.Add("B\t2", "备注");
+
+			Assert.Equal("\"A;1\";\"说\"\"明\"\"\r\n第二行\"\r\nB\t2;备注\r\n", File.ReadAllText(Export(dsData, ExportFile.ExpprtFileType.TXT, "Notes"), Encoding.Default));
+			Assert.Equal("A;1\t\"说\"\"明\"\"\r\n第二行\"\r\n\"B\t2\"\t备注\r\n", File.ReadAllText(Export(dsData, ExportFile.ExpprtFileType.EXCEL, "Notes"), Encoding.Default));
+		}
+
+		[Fact]
 		public void XmlWritesEveryTable()
 		{
 			DataSet dsRead = new DataSet();
