@@ -1223,7 +1223,7 @@ namespace ZENLEREX.Win.Reporting.Export
 				//---- 取得打印页码信息 start ----//
 				
 				LabelElement le = (LabelElement)oNewElement;
-				if (le.Type == LabelElementType.pageavransm ||
+				if (le.Type == LabelElementType.PageNumber ||
 					le.Type == LabelElementType.AllPageNumber)
 				{
 					// Page-number labels are held back and only painted once the page is finished,

@@ -236,7 +236,7 @@ namespace ZENLEREX.Win.Reporting.Basics
 		private void PaintLabel(Graphics G, LabelElement le)
 		{
 			string sText = le.Text;
-			if (le.Type == LabelElementType.pageavransm)
+			if (le.Type == LabelElementType.PageNumber)
 			{
 				sText = sText + PageNumber;
 				if (HorizontalPageNumber > 0)

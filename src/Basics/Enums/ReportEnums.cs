@@ -30,5 +30,5 @@ namespace ZENLEREX.Win.Reporting.Basics.Enums
 	/// <summary>
 	/// 标签类型：普通标签、本页页码、共页数
 	/// </summary>
-	public enum LabelElementType : int { General = 0, pageavransm = 1, AllPageNumber = 2 };
+	public enum LabelElementType : int { General = 0, PageNumber = 1, AllPageNumber = 2 };
 }
