@@ -609,8 +609,8 @@ namespace ZENLEREX.Win.Reporting.Export
 					dtProgressiveTotal.Rows.RemoveAt(0);
 				
 				// 创建一个累计行
-				DataRow drSubtotal = dtProgressiveTotal.NewRow();
-				dtProgressiveTotal.Rows.Add(drSubtotal);
+				DataRow drProgressiveTotal = dtProgressiveTotal.NewRow();
+				dtProgressiveTotal.Rows.Add(drProgressiveTotal);
 
 				//---- 清除累计数据 end ----//
 			}
@@ -992,7 +992,7 @@ namespace ZENLEREX.Win.Reporting.Export
 		/// </summary>
 		/// <param name="G">The System.Drawing.Graphics.</param>
 		/// <param name="iMoveLocationX">移动X位置</param>
-		private void PaintsGroupPageFooter(System.Drawing.Graphics G, int iMoveLocationX)
+		private void PaintGroupPageFooter(System.Drawing.Graphics G, int iMoveLocationX)
 		{
 			// 如果组页眉高度大于0，就打印组页脚
 			if (iGroupPageHeaderHeight > 0)
@@ -1183,7 +1183,7 @@ namespace ZENLEREX.Win.Reporting.Export
 			// 打印组页脚
 			if (bGroupingPrint && bEndPage)
 			{
-				PaintsGroupPageFooter(G, iMoveLocationX);
+				PaintGroupPageFooter(G, iMoveLocationX);
 			}
 
 			// Returning false stops the linked-print loop when another header plus one row would
@@ -1211,13 +1211,13 @@ namespace ZENLEREX.Win.Reporting.Export
 		/// 获取新控件类，并判变是否为特殊值
 		/// </summary>
 		/// <param name="drElement"></param>
-		/// <param name="sReportPageHeaderName"></param>
+		/// <param name="sSectionName"></param>
 		/// <param name="iMoveLocationX"></param>
 		/// <param name="iMoveLocationY"></param>
 		/// <returns></returns>
-		private object GetNewElement(DataRow drElement, string sReportPageHeaderName, int iMoveLocationX, int iMoveLocationY)
+		private object GetNewElement(DataRow drElement, string sSectionName, int iMoveLocationX, int iMoveLocationY)
 		{
-			object oNewElement = _TemplateStructure.GetNewElement(drElement, sReportPageHeaderName, iMoveLocationX, iMoveLocationY, dtGridColumnElement);
+			object oNewElement = _TemplateStructure.GetNewElement(drElement, sSectionName, iMoveLocationX, iMoveLocationY, dtGridColumnElement);
 			if (oNewElement.GetType() == typeof(LabelElement))
 			{
 				//---- 取得打印页码信息 start ----//
@@ -1270,25 +1270,25 @@ namespace ZENLEREX.Win.Reporting.Export
 		/// </summary>
 		/// <param name="gGraphics">Graphics对象</param>
 		/// <param name="iBindLineType">装订线类型</param>
-		/// <param name="iPageMarginsTopOrBottom">离左边界或上边界的距离</param>
+		/// <param name="iPageMarginsTopOrLeft">离左边界或上边界的距离</param>
 		/// <param name="iPageWidthOrHeight">横向装订线打印纸的宽度</param>
-		private void PaintBindLine(Graphics gGraphics, int iBindLineType, int iPageMarginsTopOrBottom, int iPageWidthOrHeight)
+		private void PaintBindLine(Graphics gGraphics, int iBindLineType, int iPageMarginsTopOrLeft, int iPageWidthOrHeight)
 		{
             // The binding line is drawn 20 pixels outside the given margin position.
             int i = 20;
-            iPageMarginsTopOrBottom -= i;
+            iPageMarginsTopOrLeft -= i;
 			float[] fDashValues = { 12, 8, 4, 6 };
 			Point pStart;
 			Point pEnd;
 			if (iBindLineType == (int)BindLineType.Longitudina)
 			{
-				pStart = new Point(0, iPageMarginsTopOrBottom);
-				pEnd = new Point(iPageWidthOrHeight, iPageMarginsTopOrBottom);
+				pStart = new Point(0, iPageMarginsTopOrLeft);
+				pEnd = new Point(iPageWidthOrHeight, iPageMarginsTopOrLeft);
 			}
 			else
 			{
-				pStart = new Point(iPageMarginsTopOrBottom, 0);
-				pEnd = new Point(iPageMarginsTopOrBottom, iPageWidthOrHeight);
+				pStart = new Point(iPageMarginsTopOrLeft, 0);
+				pEnd = new Point(iPageMarginsTopOrLeft, iPageWidthOrHeight);
 			}
 			LineElement leBindLine = new LineElement(pStart, pEnd);
 			leBindLine.Type = LineElement.LineType.Line;
@@ -1456,20 +1456,20 @@ namespace ZENLEREX.Win.Reporting.Export
 			string[] sStrs = sStr.Split(';');
 			foreach (string s in sStrs)
 			{
-				string[] sStrsp = s.Split('=');
-				if (sStrsp.Length == 2)
+				string[] sPair = s.Split('=');
+				if (sPair.Length == 2)
 				{
-					string[] x = sStrsp[0].Split('.');
-					if (x.Length == 1)
-						aGroupPageHeaderCol.Add(x[0]);
-					else if (x.Length == 2)
-						aGroupPageHeaderCol.Add(x[1]);
+					string[] sHeaderNames = sPair[0].Split('.');
+					if (sHeaderNames.Length == 1)
+						aGroupPageHeaderCol.Add(sHeaderNames[0]);
+					else if (sHeaderNames.Length == 2)
+						aGroupPageHeaderCol.Add(sHeaderNames[1]);
 
-					string[] y = sStrsp[1].Split('.');
-					if (y.Length == 1)
-						aDetailsCol.Add(y[0]);
-					else if (y.Length == 2)
-						aDetailsCol.Add(y[1]);
+					string[] sDetailsNames = sPair[1].Split('.');
+					if (sDetailsNames.Length == 1)
+						aDetailsCol.Add(sDetailsNames[0]);
+					else if (sDetailsNames.Length == 2)
+						aDetailsCol.Add(sDetailsNames[1]);
 				}
 			}
 		}

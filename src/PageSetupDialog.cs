@@ -524,14 +524,14 @@ namespace ZENLEREX.Win.Reporting.Export
 				MemoryStream ms=new MemoryStream(Convert.FromBase64String(dtReports.Rows[0]["ReportFile"].ToString()));
 				DataSet DSReport=new DataSet();
 				DSReport.ReadXml(ms);
-				DataTable reportTempalte=DSReport.Tables["ReportTemplate"];
-				if(reportTempalte!=null)
+				DataTable reportTemplate=DSReport.Tables["ReportTemplate"];
+				if(reportTemplate!=null)
 				{
 					// An empty ReportTemplate table returns before _PageSettings is set, so the
 					// setup button stays inert.
-					if(reportTempalte.Rows.Count==0)
+					if(reportTemplate.Rows.Count==0)
 						return;
-					DataRow dr=reportTempalte.Rows[0] ;
+					DataRow dr=reportTemplate.Rows[0] ;
 					int iDetailsFillType=int.Parse(dr["DetailsFillType"].ToString() );
 					int iDetailsFixedRows=int.Parse(dr["DetailsFixedRows"].ToString() );
 					int iBindLine=int.Parse(dr["BindLine"].ToString() );
