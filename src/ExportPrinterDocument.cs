@@ -400,14 +400,14 @@ namespace ZENLEREX.Win.Reporting.Export
 				if(this.DefaultPageSettings.Landscape == false)
 				{
 					// 计算可用纸张高度
-					float fPaperSizeHeight = float.Parse(this.DefaultPageSettings.PaperSize.Height.ToString());
+					float fPaperSizeHeight = this.DefaultPageSettings.PaperSize.Height;
 					// Paper sizes are in hundredths of an inch and are turned into 96-dpi pixels.
 					// For example, 850 becomes 850 / 100 * 96 = 816, and 1100 becomes 1056.
 					float fPaperPixelSizeHeight = fPaperSizeHeight / 100 * 96;
 					this.iPaperSizeHeight = System.Convert.ToInt32(fPaperPixelSizeHeight);
 
 					// 计算可用纸张宽度
-					float fPaperSizeWidth = float.Parse(this.DefaultPageSettings.PaperSize.Width.ToString());
+					float fPaperSizeWidth = this.DefaultPageSettings.PaperSize.Width;
 					float fPaperPixelSizeWidth = fPaperSizeWidth / 100 * 96;
 					this.iPaperSizeWidth = System.Convert.ToInt32(fPaperPixelSizeWidth);
 				}
@@ -416,11 +416,11 @@ namespace ZENLEREX.Win.Reporting.Export
 				{
 					// In landscape the paper's width and height swap, so the pixel height comes
 					// from the paper width.
-					float fPaperSizeWidth = float.Parse(this.DefaultPageSettings.PaperSize.Width.ToString());
+					float fPaperSizeWidth = this.DefaultPageSettings.PaperSize.Width;
 					float fPaperPixelSizeWidth = fPaperSizeWidth / 100 * 96;
 					this.iPaperSizeHeight = System.Convert.ToInt32(fPaperPixelSizeWidth);
 
-					float fPaperSizeHeight = float.Parse(this.DefaultPageSettings.PaperSize.Height.ToString());
+					float fPaperSizeHeight = this.DefaultPageSettings.PaperSize.Height;
 					float fPaperPixelSizeHeight = fPaperSizeHeight / 100 * 96;
 					this.iPaperSizeWidth = System.Convert.ToInt32(fPaperPixelSizeHeight);
 				}
@@ -429,24 +429,24 @@ namespace ZENLEREX.Win.Reporting.Export
 				//---- 设置打印边距描述 start ----//
 				
 				// 计算上边距
-				float fMarginTopSize = float.Parse(this.DefaultPageSettings.Margins.Top.ToString());
+				float fMarginTopSize = this.DefaultPageSettings.Margins.Top;
 				// Margins use the same hundredths-to-pixel conversion as the paper. For example,
 				// 100 becomes 96.
 				float fPixelMarginTopSize = fMarginTopSize / 100 * 96;
 				this.iMarginsTop = System.Convert.ToInt32(fPixelMarginTopSize);
 
 				// 计算左边距
-				float fMarginLeftSize = float.Parse(this.DefaultPageSettings.Margins.Left.ToString());
+				float fMarginLeftSize = this.DefaultPageSettings.Margins.Left;
 				float fPixelMarginLeftSize = fMarginLeftSize / 100 * 96;
 				this.iMarginsLeft = System.Convert.ToInt32(fPixelMarginLeftSize);
 
 				// 计算底边距
-				float fMarginBottomSize = float.Parse(this.DefaultPageSettings.Margins.Bottom.ToString());
+				float fMarginBottomSize = this.DefaultPageSettings.Margins.Bottom;
 				float fPixelMarginBottomSize = fMarginBottomSize / 100 * 96;
 				this.iMarginsBottom = System.Convert.ToInt32(fPixelMarginBottomSize);
 
 				// 计算右边距
-				float fMarginRightSize = float.Parse(this.DefaultPageSettings.Margins.Right.ToString());
+				float fMarginRightSize = this.DefaultPageSettings.Margins.Right;
 				float fPixelMarginRightSize = fMarginRightSize / 100 * 96;
 				this.iMarginsRight = System.Convert.ToInt32(fPixelMarginRightSize);
 				
@@ -1275,8 +1275,7 @@ namespace ZENLEREX.Win.Reporting.Export
 		private void PaintBindLine(Graphics gGraphics, int iBindLineType, int iPageMarginsTopOrLeft, int iPageWidthOrHeight)
 		{
             // The binding line is drawn 20 pixels outside the given margin position.
-            int i = 20;
-            iPageMarginsTopOrLeft -= i;
+            iPageMarginsTopOrLeft -= 20;
 			float[] fDashValues = { 12, 8, 4, 6 };
 			Point pStart;
 			Point pEnd;

@@ -670,12 +670,12 @@ namespace ZENLEREX.Win.Reporting.Export
 				foreach(string sColumn in new string[]{"DetailsFillType","DetailsFixedRows","BindLine","Overprint","DetailsTemplateCurrentlyGrid","MarginTop","MarginBottom","MarginLeft","MarginRight","Landscape","PaperName","PaperHeight","PaperWidth"})
 					dtReportTemplate.Columns.Add(sColumn);
 			}
-			DataRow drPageHead;
+			DataRow dr;
 			// With no settings row yet, a new one is filled and added at the end.
 			if(dtReportTemplate.Rows.Count==0)
-				drPageHead=dtReportTemplate.NewRow();
+				dr=dtReportTemplate.NewRow();
 			else
-				drPageHead=dtReportTemplate.Rows[0];
+				dr=dtReportTemplate.Rows[0];
 			int iDetailsFillType=0;
 			int iDetailsFixedRows=10;
 			int iBindLine=0;
@@ -694,7 +694,6 @@ namespace ZENLEREX.Win.Reporting.Export
 				iBindLine=2;
 			bool bOverprint=cOverprint.Checked;
 			bool bDetailsTemplateCurrentlyGrid=cDetailsTemplateCurrentlyGrid.Checked;
-			DataRow dr=drPageHead ;
 			dr["DetailsFillType"]=iDetailsFillType;
 			dr["DetailsFixedRows"]=iDetailsFixedRows;
 			dr["BindLine"]=iBindLine;
