@@ -8,6 +8,7 @@ using System.Drawing.Printing;
 using System.IO ;
 using ZENLEREX.Win.Common;
 using ZENLEREX.Win.Reporting.Basics;
+using ZENLEREX.Win.Reporting.Basics.Enums;
 using System.Data;
 
 namespace ZENLEREX.Win.Reporting.Export
@@ -548,19 +549,19 @@ namespace ZENLEREX.Win.Reporting.Export
 
 					// Codes are 0 auto, 1 full page, 2 fixed rows, the same as SetupReport writes.
 					// Any other value leaves the current radio choice unchanged.
-					if(iDetailsFillType==0)
+					if(iDetailsFillType==(int)PrintDetailsFillType.Gross)
 						rDetailsFillTypeAuto.Checked=true;
-					else if(iDetailsFillType==1)
+					else if(iDetailsFillType==(int)PrintDetailsFillType.FullPage)
 						rDetailsFillTypeFullPage.Checked=true;
-					else if(iDetailsFillType==2)
+					else if(iDetailsFillType==(int)PrintDetailsFillType.FixedRows)
 						rDetailsFillTypeFixedRow.Checked=true;
 
 					// Codes are 0 none, 1 top, 2 left, matching SetupReport.
 					if(iBindLine==0)
 						rBindLineNo.Checked=true;
-					else if(iBindLine==1)
+					else if(iBindLine==(int)BindLineType.Longitudina)
 						rBindLineTop.Checked=true;
-					else if(iBindLine==2)
+					else if(iBindLine==(int)BindLineType.transverse)
 						rBindLineLeft.Checked=true;
 
 					cOverprint.Checked=bOverprint;
@@ -676,22 +677,22 @@ namespace ZENLEREX.Win.Reporting.Export
 				dr=dtReportTemplate.NewRow();
 			else
 				dr=dtReportTemplate.Rows[0];
-			int iDetailsFillType=0;
+			int iDetailsFillType=(int)PrintDetailsFillType.Gross;
 			int iDetailsFixedRows=10;
 			int iBindLine=0;
 			if(rDetailsFillTypeAuto.Checked)
-				iDetailsFillType=0;
+				iDetailsFillType=(int)PrintDetailsFillType.Gross;
 			if(rDetailsFillTypeFullPage.Checked)
-				iDetailsFillType=1;
+				iDetailsFillType=(int)PrintDetailsFillType.FullPage;
 			if(rDetailsFillTypeFixedRow.Checked)
-				iDetailsFillType=2;
+				iDetailsFillType=(int)PrintDetailsFillType.FixedRows;
 			iDetailsFixedRows=Convert.ToInt32(nDetailsFixedRow.Value);
 			if(rBindLineNo.Checked)
 				iBindLine=0;
 			if(rBindLineTop.Checked)
-				iBindLine=1;
+				iBindLine=(int)BindLineType.Longitudina;
 			if(rBindLineLeft.Checked)
-				iBindLine=2;
+				iBindLine=(int)BindLineType.transverse;
 			bool bOverprint=cOverprint.Checked;
 			bool bDetailsTemplateCurrentlyGrid=cDetailsTemplateCurrentlyGrid.Checked;
 			dr["DetailsFillType"]=iDetailsFillType;
